@@ -136,11 +136,17 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
+	void HandleWarpReadyEvent() {
+		StateTransition(State.WARPGATE);
+	}
+
 	void OnEnable() {
 		ButtonEvent.ButtonClickEvent += ProcessUIEvent;
+		JumpGateLights.WarpReadyEvent += HandleWarpReadyEvent;
 	}
 
 	void OnDisable() {
 		ButtonEvent.ButtonClickEvent -= ProcessUIEvent;
+		JumpGateLights.WarpReadyEvent -= HandleWarpReadyEvent;
 	}
 }

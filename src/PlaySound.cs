@@ -7,7 +7,7 @@ public class PlaySound : MonoBehaviour {
 
 	public void Play() {
 		// PlayOneShot lets repeated triggers overlap instead of cutting each other off.
-		audio.PlayOneShot(audioclip);
+		audioSrc.PlayOneShot(audioclip);
 	}
 
 	void HandleEventTriggerEvent(string event_name) {
