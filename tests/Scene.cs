@@ -19,6 +19,12 @@ public abstract class Scene {
 		return go.AddComponent<T>();
 	}
 
+	protected static Transform Point(string name, float z, float x = 0f) {
+		Transform t = new GameObject(name).transform;
+		t.position = new Vector3(x, 0f, z);
+		return t;
+	}
+
 	protected static GameManager Manager() {
 		return Add<GameManager>("GameManager");
 	}
