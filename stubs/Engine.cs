@@ -28,14 +28,6 @@ namespace UnityEngine {
 			return !(a == b);
 		}
 
-		public override bool Equals(object other) {
-			return ReferenceEquals(this, other);
-		}
-
-		public override int GetHashCode() {
-			return base.GetHashCode();
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
 			GameObject copy = ((GameObject)original).Copy(null, copies);
