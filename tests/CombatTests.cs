@@ -33,7 +33,7 @@ public class CombatTests : Scene {
 		Run(0.2f);
 		Assert.False(Shown("Asteroid0"));
 		Assert.True(Shown("Explosion2") && fx.explosionFX[2].isPlaying && fx.explosionFX[2].audio.isPlaying);
-		Assert.Equal(50f, fx.explosionFX[2].transform.position.z);
+		Assert.Equal(50f, Z(fx.explosionFX[2]));
 		Assert.True(ball.hitFx.isPlaying);
 
 		int[] order = { 1, 0, 2 };
@@ -71,10 +71,6 @@ public class CombatTests : Scene {
 		cannon.rightBullets = new[] { Ball("R0", -100f), Ball("R1", -100f), Ball("R2", -100f) };
 		Add<Collider>("Enemy", 100f, "Enemy").radius = 5f;
 		return cannon;
-	}
-
-	private static float Z(Component c) {
-		return c.transform.position.z;
 	}
 
 	[Fact]

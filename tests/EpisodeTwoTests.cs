@@ -26,11 +26,11 @@ public class EpisodeTwoTests : Scene {
 		Run(0.8f);
 		Assert.False(lander.audio.isPlaying);
 		Run(0.2f);
-		Assert.True(lander.audio.isPlaying && lander.transform.position.z > 0f);
+		Assert.True(lander.audio.isPlaying && Z(lander) > 0f);
 		Run(11f);
 		Assert.Equal(State.ENDSEQUENCE, manager.currentState);
 		Assert.Equal(4, Application.loadedLevel);
-		Assert.InRange(lander.transform.position.z, 297f, 308f);
+		Assert.InRange(Z(lander), 297f, 308f);
 	}
 
 	[Theory]
@@ -94,7 +94,7 @@ public class EpisodeTwoTests : Scene {
 		cannon.bullets = new[] { Ball("B0", -100f), Ball("B1", -100f) };
 		EngineHost.Frame();
 		Run(3f);
-		Assert.Equal(-100f, cannon.bullets[0].transform.position.z);
+		Assert.Equal(-100f, Z(cannon.bullets[0]));
 
 		manager.StateTransition(State.EP2_SHOOTOUT);
 		Run(1.9f);

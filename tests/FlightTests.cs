@@ -8,10 +8,6 @@ public class FlightTests : Scene {
 		return fly;
 	}
 
-	private static float Z(Component c) {
-		return c.transform.position.z;
-	}
-
 	[Fact]
 	public void ShipGoneTooFarIsPutBackOnceAndCanGoAgain() {
 		Fly fly = Ship(4000f);
@@ -181,7 +177,7 @@ public class FlightTests : Scene {
 		Assert.False(Shown("Asteroids(Clone)"));
 		Assert.True(levels.spaceStation.GetComponent<Collider>().enabled);
 		Assert.True(Shown("Station(Clone)") && Shown("StationModel"));
-		Assert.Equal(400f, levels.spaceStation.transform.position.z);
+		Assert.Equal(400f, Z(levels.spaceStation.transform));
 	}
 
 	[Fact]

@@ -39,6 +39,10 @@ public abstract class Scene {
 		return fader.GetBool("isFadeWhite");
 	}
 
+	protected static float Z(Component c) {
+		return c.transform.position.z;
+	}
+
 	protected static bool Shown(string name) {
 		return GameObject.Find(name) != null;
 	}

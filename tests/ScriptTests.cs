@@ -80,7 +80,7 @@ public class ScriptTests : Scene {
 		Run(2f);
 		Assert.Equal(3f, aim.transform.position.x, 2);
 		Assert.Equal(20f, aim.transform.position.y, 2);
-		Assert.Equal(5f, aim.transform.position.z);
+		Assert.Equal(5f, Z(aim));
 		aim.followPoint.position = new Vector3(3f, -10f, 40f);
 		Run(2f);
 		Assert.Equal(1.4f, aim.transform.position.y, 2);
