@@ -46,12 +46,13 @@ public class LevelExit : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider collider) {
-		// Trigger contacts are ignored until EP2_BAR_READY_TO_LEAVE has been entered.
+		// Trigger contacts are ignored until EP2_BAR_READY_TO_LEAVE has been entered, and again once the exit starts.
 		if (!_isReadyToLeave) return;
 
 		// Either the Player tag or an object named exactly "wallcheck" starts the exit.
 		if (collider.CompareTag("Player") || collider.name.Equals("wallcheck")) {
 			//func te load new level corridoor
+			_isReadyToLeave = false;
 			DisableGlow();
 			GameManager.instance.StateTransition(State.EP2_LOAD_CORRIDOOR);
 		}

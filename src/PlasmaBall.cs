@@ -53,7 +53,7 @@ public class PlasmaBall : MonoBehaviour {
 	}
 
 	void DoAlive() {
-
+		collider.enabled = true;
 	}
 
 	void DoPrepping() {
@@ -62,6 +62,7 @@ public class PlasmaBall : MonoBehaviour {
 
 	void DoDormant() {
 		_particleSys.Stop();
+		collider.enabled = false;
 	}
 
 	void ChangeState(State to_state) {

@@ -38,6 +38,7 @@ public class Talk : MonoBehaviour {
 	
 	public void StopTalking() {
 		_isTalking = false;
+		StopCoroutine("Talking");
 		// talking[0] is the idle face, so the array needs at least one sprite.
 		SetImage(talking[0]);
 	}

@@ -221,9 +221,13 @@ namespace UnityEngine {
 			EngineHost.StartCoroutine(this, routine, null, 0);
 		}
 
-		// Starts a private coroutine method by its name.
+		// Starts a private coroutine method by its name; StopCoroutine stops it by that name.
 		public void StartCoroutine(string methodName) {
-			StartCoroutine((IEnumerator)EngineHost.Send(this, methodName));
+			EngineHost.StartCoroutine(this, (IEnumerator)EngineHost.Send(this, methodName), methodName, 0);
+		}
+
+		public void StopCoroutine(string methodName) {
+			EngineHost.StopCoroutine(this, methodName);
 		}
 
 		public void Invoke(string methodName, float time) {

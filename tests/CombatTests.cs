@@ -38,7 +38,7 @@ public class CombatTests : Scene {
 
 		int[] order = { 1, 0, 2 };
 		for (int i = 1; i < 4; i++) {
-			ball.transform.position = rocks[i].position;
+			ball.Fire(Point("Cannon" + i, 49f, 10f * i));
 			EngineHost.Frame();
 			Assert.Equal(10f * i, fx.explosionFX[order[i - 1]].transform.position.x);
 		}
@@ -151,6 +151,11 @@ public class CombatTests : Scene {
 		Run(1f);
 		Assert.Equal(z, Z(ball));
 		Assert.False(ball.GetComponent<ParticleSystem>().isPlaying);
+		Asteroid rock = Add<Asteroid>("Asteroid", z, "Enemy");
+		rock.gameObject.AddComponent<Collider>();
+		EngineHost.Frame();
+		Assert.True(Shown("Asteroid"));
+		Assert.False(ball.hitFx.isPlaying || ball.audio.isPlaying);
 	}
 
 	[Fact]

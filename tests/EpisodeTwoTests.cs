@@ -69,9 +69,16 @@ public class EpisodeTwoTests : Scene {
 		Assert.Equal(State.EP2_LOAD_CORRIDOOR, manager.currentState);
 		Assert.True(White(fader));
 		Assert.False(walking.enabled || glow.GetBool("isGlowing"));
-		Run(2.1f);
+		int loads = 0;
+		EngineHost.buildLevel = level => loads++;
+		walker.transform.position = Vector3.zero;
+		Run(1f);
+		walker.transform.position = exit.transform.position;
+		Run(1.1f);
 		Assert.Equal(State.EP2_CORRIDOOR, manager.currentState);
 		Assert.Equal(6, Application.loadedLevel);
+		Run(1f);
+		Assert.Equal(1, loads);
 	}
 
 	private static ShipSpawner Spawner(int ships) {
@@ -124,7 +131,7 @@ public class EpisodeTwoTests : Scene {
 
 		pod.OnBattleship();
 		foreach (EnemyShipController ship in spawner.enemyShips.Where(s => s.IsAlive()).ToArray()) {
-			ball.transform.position = ship.transform.position;
+			ball.Fire(ship.transform);
 			EngineHost.Frame();
 		}
 		Run(10f);

@@ -18,9 +18,8 @@ public class ScriptTests : Scene {
 		Assert.Contains(talk.imageL.sprite, talk.talking);
 		talk.StopTalking();
 		Assert.Same(talk.talking[0], talk.imageL.sprite);
-		Run(0.3f);
 		talk.imageL.sprite = null;
-		Run(1f);
+		Run(1.3f);
 		Assert.Null(talk.imageL.sprite);
 	}
 
